@@ -1,0 +1,11 @@
+using System.Windows;
+
+namespace multi_daq
+{
+    /// <summary>
+    /// App
+    /// </summary>
+    public partial class App : Application
+    {
+    }
+}
