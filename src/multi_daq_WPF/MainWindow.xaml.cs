@@ -710,6 +710,7 @@ namespace multi_daq
                 {
                     Id = Measures_m._id[i],
                     Date = Measures_m.date[i],
+                    Comment = Measures_m.comment[i],
                     nmb_device = nmb,
                     Sum = Measures_m.sum[i],
                     Unit = Measures_m.unit[i],
