@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using multi_daq;
 using Xunit;
 
 namespace multi_daq.Tests
