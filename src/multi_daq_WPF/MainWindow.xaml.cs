@@ -113,7 +113,7 @@ namespace multi_daq
         public string FadeMessage
         {
             get { return _fademessage; }
-            set { _fademessage = value; OnPropertyChanged(_fademessage); }
+            set { _fademessage = value; OnPropertyChanged("FadeMessage"); }
         }
 
         public Visibility Invisible { get; private set; }
@@ -193,7 +193,7 @@ namespace multi_daq
         {
             string line;
             string top = "Id,Date,Comment,Frequency,Sum,Unit,Devices,Max,Calibration Date" + "\r\n";
-            System.IO.File.AppendAllText(saveFileDialog.FileName, top, Encoding.UTF8);
+            System.IO.File.WriteAllText(saveFileDialog.FileName, top, Encoding.UTF8);
             for (int i = 0; i < Measures_m._id.Count; i++)
             {
                          line = Measures_m._id[i] + "," + Measures_m.date[i] + "," + Measures_m.comment[i] + "," + Measures_m.freq[i] + "," + Measures_m.sum[i] + "," + Measures_m.unit[i] + ",\r\n";
@@ -298,6 +298,7 @@ namespace multi_daq
         /// <param name="dev"> Specifiys wich device to export</param>
         private void exportDataPoints(ReadedData.Device dev)
         {
+            if (rowNumber == 0) return;     //nothing loaded
             Microsoft.Win32.SaveFileDialog sfd = new Microsoft.Win32.SaveFileDialog();
             sfd.Filter = "csv file (*.csv)|*.csv";
             if (sfd.ShowDialog() == true)
@@ -307,7 +308,7 @@ namespace multi_daq
 
                 line = "Id," + Measures_m._id[_rowId] + "\r\n" + "Date," + Measures_m.date[_rowId] + "\r\n" +
                        "Comment," + Measures_m.comment[_rowId] + "\r\n" +"Unit," + Measures_m.unit[_rowId] + "\r\n" +"Frequency," + Measures_m.freq[_rowId] + "\r\n";
-                System.IO.File.AppendAllText(sfd.FileName, line, Encoding.UTF8);
+                System.IO.File.WriteAllText(sfd.FileName, line, Encoding.UTF8);
 
                 if (dev == null)
                 {
@@ -328,7 +329,7 @@ namespace multi_daq
                 line = "Diagram datas," + "\r\n" +"sec, value" + "\r\n";
                 System.IO.File.AppendAllText(sfd.FileName, line, Encoding.UTF8);
                 double freq = double.Parse(Measures_m.freq[_rowId], format);
-                int lastx = int.Parse(Device1.lastX[_rowId]);
+                int lastx = _rowId < Device1.lastX.Count ? int.Parse(Device1.lastX[_rowId]) : 0;      // 0 without a DEVICE1 table
                 if (points.Length >= 5000)
                 {
                     for (int j = 0; j < points.Length; j++)
@@ -395,6 +396,7 @@ namespace multi_daq
         #region Buttons for left & right button
         private void buttonR_Click(object sender, RoutedEventArgs e)             // select right button
         {
+            if (rowNumber == 0) return;     //nothing loaded
             _rowId++;
             if (_rowId == rowNumber)
                 _rowId = 0;
@@ -403,6 +405,7 @@ namespace multi_daq
 
         private void buttonL_Click(object sender, RoutedEventArgs e)            //select left button
         {
+            if (rowNumber == 0) return;     //nothing loaded
             _rowId--;
             if (_rowId < 0)
                 _rowId = rowNumber - 1;
@@ -414,6 +417,7 @@ namespace multi_daq
         #region channel visible Buttons
         private void label_device1_Click(object sender, RoutedEventArgs e)          // device1 visibility handling
         {
+            if (series1 == null) return;     //channel not shown yet
             CH1_visible = !CH1_visible;
             if (CH1_visible)
             {
@@ -429,6 +433,7 @@ namespace multi_daq
 
         private void label_device2_Click(object sender, RoutedEventArgs e)          // device2 visibility handling
         {
+            if (series2 == null) return;     //channel not shown yet
             CH2_visible = !CH2_visible;
             if (CH2_visible)
             {
@@ -444,6 +449,7 @@ namespace multi_daq
 
         private void label_device3_Click(object sender, RoutedEventArgs e)          // device3 visibility handling
         {
+            if (series3 == null) return;     //channel not shown yet
             CH3_visible = !CH3_visible;
             if (CH3_visible)
             {
@@ -459,6 +465,7 @@ namespace multi_daq
 
         private void label_device4_Click(object sender, RoutedEventArgs e)          // device4 visibility handling
         {
+            if (series4 == null) return;     //channel not shown yet
             CH4_visible = !CH4_visible;
             if (CH4_visible)
             {
@@ -474,6 +481,7 @@ namespace multi_daq
 
         private void label_device5_Click(object sender, RoutedEventArgs e)          // device5 visibility handling
         {
+            if (series5 == null) return;     //channel not shown yet
             CH5_visible = !CH5_visible;
             if (CH5_visible)
             {
@@ -489,6 +497,7 @@ namespace multi_daq
 
         private void label_device6_Click(object sender, RoutedEventArgs e)          // device6 visibility handling
         {
+            if (series6 == null) return;     //channel not shown yet
             CH6_visible = !CH6_visible;
             if (CH6_visible)
             {
@@ -504,6 +513,7 @@ namespace multi_daq
 
         private void label_device7_Click(object sender, RoutedEventArgs e)          // device7 visibility handling
         {
+            if (series7 == null) return;     //channel not shown yet
             CH7_visible = !CH7_visible;
             if (CH7_visible)
             {
@@ -519,6 +529,7 @@ namespace multi_daq
 
         private void label_sum_Click(object sender, RoutedEventArgs e)          // sum visibility handling
         {
+            if (seriesSum == null) return;     //channel not shown yet
             SUM_visible = !SUM_visible;
             if (SUM_visible)
             {
@@ -745,37 +756,37 @@ namespace multi_daq
             {
                 CH1 = Device1._id[rowid].Equals(Measures_m._id[rowid]);
             }
-            catch { }
+            catch { CH1 = false; }
             try
             {
                 CH2 = Device2._id[rowid].Equals(Measures_m._id[rowid]);
             }
-            catch { }
+            catch { CH2 = false; }
             try
             {
                 CH3 = Device3._id[rowid].Equals(Measures_m._id[rowid]);
             }
-            catch { }
+            catch { CH3 = false; }
             try
             {
                 CH4 = Device4._id[rowid].Equals(Measures_m._id[rowid]);
             }
-            catch { }
+            catch { CH4 = false; }
             try
             {
                 CH5 = Device5._id[rowid].Equals(Measures_m._id[rowid]);
             }
-            catch { }
+            catch { CH5 = false; }
             try
             {
                 CH6 = Device6._id[rowid].Equals(Measures_m._id[rowid]);
             }
-            catch { }
+            catch { CH6 = false; }
             try
             {
                 CH7 = Device7._id[rowid].Equals(Measures_m._id[rowid]);
             }
-            catch { }
+            catch { CH7 = false; }
 
             SUM = (Double.Parse(Measures_m.sum[rowid], format) != 0);       // sum on/off
 
@@ -1089,7 +1100,7 @@ namespace multi_daq
              
 
             YTitle = Measures_m.unit[rowid];
-            int lastx = int.Parse(Device1.lastX[rowid]);
+            int lastx = rowid < Device1.lastX.Count ? int.Parse(Device1.lastX[rowid]) : 0;      // 0 without a DEVICE1 table
             double freq = double.Parse(Measures_m.freq[rowid], format);
             if (lastx > 5000)
             {

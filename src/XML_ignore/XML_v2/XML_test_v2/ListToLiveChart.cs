@@ -71,7 +71,7 @@ namespace multi_daq
                 {
                     int j = 0;                 // iterating ze IDs
                     int i = 0;                 // pocitadlo, kolikrat je v tabulce jedno ID
-                    while (j <= MainWindow.Instance.rowNumber)
+                    while (j < MainWindow.Instance.rowNumber)
                     {
                         if (i >= xTable.Row.Count || !xTable.Row[i].Col.First(x => x.Name == "_id").Text.Equals(Measures_multi._id[j]))
                         {
@@ -111,7 +111,7 @@ namespace multi_daq
                 {
                     int j = 0;                 // iterating ze IDs
                     int i = 0;                 // pocitadlo, kolikrat je v tabulce jedno ID
-                    while (j <= MainWindow.Instance.rowNumber)
+                    while (j < MainWindow.Instance.rowNumber)
                     {
                         if (i >= xTable.Row.Count || !xTable.Row[i].Col.First(x => x.Name == "_id").Text.Equals(Measures_multi._id[j]))
                         {
@@ -131,7 +131,7 @@ namespace multi_daq
                 {
                     int j = 0;                 // iterating ze IDs
                     int i = 0;                 // pocitadlo, kolikrat je v tabulce jedno ID
-                    while (j <= MainWindow.Instance.rowNumber)
+                    while (j < MainWindow.Instance.rowNumber)
                     {
                         if (i >= xTable.Row.Count || !xTable.Row[i].Col.First(x => x.Name == "_id").Text.Equals(Measures_multi._id[j]))
                         {
@@ -151,7 +151,7 @@ namespace multi_daq
                 {
                     int j = 0;                 // iterating ze IDs
                     int i = 0;                 // pocitadlo, kolikrat je v tabulce jedno ID
-                    while (j <= MainWindow.Instance.rowNumber)
+                    while (j < MainWindow.Instance.rowNumber)
                     {
                         if (i >= xTable.Row.Count || !xTable.Row[i].Col.First(x => x.Name == "_id").Text.Equals(Measures_multi._id[j]))
                         {
@@ -171,7 +171,7 @@ namespace multi_daq
                 {
                     int j = 0;                 // iterating ze IDs
                     int i = 0;                 // pocitadlo, kolikrat je v tabulce jedno ID
-                    while (j <= MainWindow.Instance.rowNumber)
+                    while (j < MainWindow.Instance.rowNumber)
                     {
                         if (i >= xTable.Row.Count || !xTable.Row[i].Col.First(x => x.Name == "_id").Text.Equals(Measures_multi._id[j]))
                         {
@@ -189,24 +189,21 @@ namespace multi_daq
 
                 if (xTable.Name.Equals("DEVICE7"))
                 {
-                    foreach (Xml2CSharp.Row xRow in xTable.Row)
+                    int j = 0;                 // iterating ze IDs
+                    int i = 0;                 // pocitadlo, kolikrat je v tabulce jedno ID
+                    while (j < MainWindow.Instance.rowNumber)
                     {
-                        int j = 0;                 // iterating ze IDs
-                        int i = 0;                 // pocitadlo, kolikrat je v tabulce jedno ID
-                        while (j <= MainWindow.Instance.rowNumber)
+                        if (i >= xTable.Row.Count || !xTable.Row[i].Col.First(x => x.Name == "_id").Text.Equals(Measures_multi._id[j]))
                         {
-                            if (i >= xTable.Row.Count || !xTable.Row[i].Col.First(x => x.Name == "_id").Text.Equals(Measures_multi._id[j]))
-                            {
-                                Device7.loadwithZero(xTable);
-                                i--;
-                            }
-                            else
-                            {
-                                Device7.CopyFrom(xTable, i);
-                            }
-                            j++;
-                            i++;
+                            Device7.loadwithZero(xTable);
+                            i--;
                         }
+                        else
+                        {
+                            Device7.CopyFrom(xTable, i);
+                        }
+                        j++;
+                        i++;
                     }
                 }
             }
