@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System;
 using System.Windows;
@@ -35,11 +34,6 @@ namespace multi_daq
                 MessageBox.Show("Import xml failed. Wrong structure.", "Import");
                 return;
             }
-
-            NumberFormatInfo nfo = new NumberFormatInfo();
-            nfo.NegativeSign = "-";
-            nfo.NumberGroupSeparator = " ";
-            nfo.NumberDecimalSeparator = ".";
 
             foreach (Xml2CSharp.Table xTable in exp_database.Table)
             {

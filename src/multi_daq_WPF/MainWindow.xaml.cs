@@ -826,7 +826,7 @@ namespace multi_daq
                     Values = values,
                     LineSmoothness = 0,         // straight lines, 1 for curved
                     StrokeThickness = 1,
-                    Stroke = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(bytesCh1[3], bytesCh1[2], bytesCh1[1], bytesCh1[0])),              //bytes svalue 3 =M,2=R,1=G,0=B
+                    Stroke = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(bytesCh1[3], bytesCh1[2], bytesCh1[1], bytesCh1[0])),              //bytes sorrend: 3 =M,2=R,1=G,0=B
                       Fill = System.Windows.Media.Brushes.Transparent
 
                 });
